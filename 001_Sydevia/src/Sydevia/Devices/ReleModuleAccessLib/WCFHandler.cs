@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+using Sydevia.Devices.Common;
+using ReleModuleAccessLib.WCFCOMAccess;
+
+namespace Sydevia.Devices.ReleModuleAccessLib
+{
+    class WCFHandler
+    {
+        COMAccessClient client;
+
+        public WCFHandler()
+        {
+            try
+            {
+                client = new COMAccessClient();
+                client.Open();
+                // сервер может отвечать исключениями только после установления первого соединения
+                client.GetRegisteredDevices(DType.CROSSBOARD);
+            }
+            catch (TimeoutException)
+            {
+                throw;
+            }
+            catch(System.ServiceModel.CommunicationException)
+            {
+                throw;
+            }
+        }
+
+        public ReleModuleLib.IReleModule Create(DeviceConnectionParams parms)
+        {
+            Guid guid = client.Connect(DType.RELEMODULE, parms, false);
+            return new ReleModuleWrapper(guid, client);
+        }
+
+        public ReleModuleLib.IReleModule[] GetRegisterdReleModules()
+        {
+            Guid[] guids = client.GetRegisteredDevices(DType.RELEMODULE);
+            System.Collections.Generic.List<ReleModuleLib.IReleModule> listrelemodules;
+            listrelemodules = new System.Collections.Generic.List<ReleModuleLib.IReleModule>();
+            foreach (Guid guid in guids)
+                listrelemodules.Add(new ReleModuleWrapper(guid, client));
+            return listrelemodules.ToArray();
+        }
+
+        public bool TestConnection(DeviceConnectionParams parms)
+        {
+            return client.TestConnection(DType.RELEMODULE, parms);
+        }
+
+    }
+
+    class SerializedObjectWrapper
+    {
+        SerializedObject _object;
+
+        public SerializedObjectWrapper(object Data)
+        {
+            _object = new SerializedObject();
+            if (Data != null)
+            {
+                // сериализация данных
+                BinaryFormatter f = new BinaryFormatter();
+                MemoryStream stream = new MemoryStream();
+                f.Serialize(stream, Data);
+                _object._data = stream.ToArray(); 
+            }
+        }
+
+        public SerializedObject Object
+        {
+            get { return _object; }
+        }
+    }
+
+    class OperationResultWrapper
+    {
+        OperationResult _result;
+
+        public OperationResultWrapper(OperationResult result)
+        {
+            _result = result;
+        }
+
+
+        public Object Ret_Value
+        {
+            get
+            {
+                if (_result._ret != null)
+                {
+                    BinaryFormatter f = new BinaryFormatter();
+                    MemoryStream stream = new MemoryStream(_result._ret);
+                    return f.Deserialize(stream);
+                }
+                else
+                    return null;
+            }
+        }
+
+        public System.Exception DriverException
+        {
+            get
+            {
+                if (_result._exception != null)
+                {
+                    BinaryFormatter f = new BinaryFormatter();
+                    MemoryStream stream = new MemoryStream(_result._exception);
+                    return (System.Exception)f.Deserialize(stream);
+                }
+                else
+                    return null;
+            }
+        }
+
+    }
+
+}
