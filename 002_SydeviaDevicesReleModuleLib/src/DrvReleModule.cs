@@ -35,6 +35,22 @@ namespace Sydevia.Devices.ReleModuleLib
         }
 
         /// <summary>
+        /// Takes the address's "DefaultDevice" value as the port; false when the key or the value
+        /// is absent.
+        /// </summary>
+        public override bool LoadDefaultSettings()
+        {
+            using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\SydeVia\ReleModule\Device" + DeviceAddress.ToString(), false))
+            {
+                object defDevice = (registryKey != null) ? registryKey.GetValue("DefaultDevice") : null;
+                if (defDevice == null)
+                    return false;
+                ComPort = int.Parse(defDevice.ToString());
+                return true;
+            }
+        }
+
+        /// <summary>
         /// Any failure here, including a value that is already absent, is swallowed so that an
         /// address change can still proceed.
         /// </summary>

@@ -6,7 +6,7 @@ namespace Sydevia.Devices.ReleModuleLib
     /// Relay module operations; the byte results are the relay state the device reports, or 0 on
     /// failure.
     /// </summary>
-    public interface IReleModule : IDevice
+    public interface IReleModule : IDevice, IDeviceSettings, ICommandExecutionController
     {
         DeviceInfo GetDeviceInfo();
         byte SetReleState(byte ReleData);

@@ -284,7 +284,7 @@ namespace Sydevia.Devices.Common
         /// Wraps _DoCommand with open and close; exceptions become a false result, and
         /// DeviceErrorCode then keeps the value cleared on open.
         /// </summary>
-        protected bool DoCommand(byte _command, byte[] _data, out byte[] _rsp, int length)
+        protected bool DoCommand(byte _command, byte[] _data, ref byte[] _rsp, int length)
         {
             bool	result	= true;
             _rsp = null;
@@ -311,7 +311,7 @@ namespace Sydevia.Devices.Common
 
         #region Device Specific Methods
         
-        public bool GetDeviceType(out DeviceInfo di)
+        public bool GetDeviceType(ref DeviceInfo di)
         {
             bool _Result = true;
             di = null;
