@@ -56,6 +56,7 @@ namespace Sydevia.Devices.ReleModuleLib
         /// </summary>
         public override void DeleteCurrentSettings()
         {
+            _LastResult = false;
             try
             {
                 using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\SydeVia\ReleModule\Device" + DeviceAddress.ToString(), true))
@@ -63,6 +64,7 @@ namespace Sydevia.Devices.ReleModuleLib
                     if (registryKey != null)
                     {
                         registryKey.DeleteValue("COM" + ComPort);
+                        _LastResult = true;
                         object defDevice = registryKey.GetValue("DefaultDevice");
                         if (defDevice != null)
                         {
@@ -95,14 +97,14 @@ namespace Sydevia.Devices.ReleModuleLib
                             string[] devicesSections = registryKey.GetSubKeyNames();
                             foreach (string section in devicesSections)
                             {
-                                if (section.StartsWith("Device"))
+                                if (section.StartsWith("Device", StringComparison.OrdinalIgnoreCase))
                                 {
                                     RegistryKey devSection = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\SydeVia\ReleModule\" + section, false);
 
                                     // The subkey name minus "Device" must parse as a byte; a name
                                     // such as "Device300" throws and ends the whole scan through
                                     // the outer catch, keeping whatever was already collected.
-                                    byte deviceAddress = byte.Parse(section.Replace("Device", ""));
+                                    byte deviceAddress = byte.Parse(section.Substring(6));
 
                                     string[] comPorts_values = devSection.GetValueNames();
                                     foreach (string comp in comPorts_values)
@@ -295,8 +297,7 @@ namespace Sydevia.Devices.ReleModuleLib
         {
             get
             {
-                // This getter calls itself, so reading it never returns.
-                return BaudRate;
+                return base.BaudRate;
             }
         }
 

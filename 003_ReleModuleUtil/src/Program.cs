@@ -729,10 +729,7 @@ namespace ReleModuleUtil
 
                                 case SubCommand.NONE:
                                     Environment.ExitCode = 9992;
-                                    // The list of commands printed here does not match the flags
-                                    // parsed above; the accepted device flags are -di, -grs, -srs,
-                                    // -srs2, -imp, -imp2, -cda and -delete.
-                                    Console.WriteLine("Неизвестная команда устройства.Допустимые команды устройства: -di,-st,-dt,-wt,-rt,-r,-pcb,-cda,-swd,-spc.");
+                                    Console.WriteLine("Неизвестная команда устройства.Допустимые команды устройства: -di,-grs,-srs,-srs2,-imp,-imp2,-cda,-delete.");
                                     break;
                             }
                             break;
