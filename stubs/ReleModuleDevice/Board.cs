@@ -58,8 +58,6 @@ namespace ReleModuleDevice
 
         public byte Address { get { return _address; } }
 
-        public byte State { get { lock (this) return _state; } }
-
         public void Dispose()
         {
             if (_stopped)
