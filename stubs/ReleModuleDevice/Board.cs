@@ -172,8 +172,11 @@ namespace ReleModuleDevice
                             break;
                         case 122: // separate pulses: seven times, relay n in slot n-1
                             for (int n = 0; n < 7; n++)
-                                if (BitConverter.ToInt16(data, 2 * n) != 0)
-                                    Pulse((byte)(1 << n), BitConverter.ToInt16(data, 2 * n));
+                            {
+                                short time = BitConverter.ToInt16(data, 2 * n);
+                                if (time != 0)
+                                    Pulse((byte)(1 << n), time);
+                            }
                             break;
                         default:
                             return new byte[] { command, 93 };
@@ -181,12 +184,9 @@ namespace ReleModuleDevice
                     return new byte[] { command, 0, _state };
                 }
             }
-            catch (ArgumentException)
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
             {
-                return new byte[] { command, 13 };
-            }
-            catch (IndexOutOfRangeException)
-            {
+                // A request too short for its command.
                 return new byte[] { command, 13 };
             }
         }
