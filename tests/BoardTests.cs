@@ -55,7 +55,7 @@ namespace ReleModule.Tests
             using (Board())
             {
                 int code;
-                Assert.Equal(Relays(1, 3), cli.Run("/d5 -srs2 --rele1=1 --rele3=1", out code));
+                Assert.Equal(Relays(1, 5), cli.Run("/d5 -srs2 --rele1=1 --rele5=1", out code));
                 Assert.Equal(0, code);
             }
         }

@@ -198,12 +198,13 @@ namespace ReleModuleUtil
                             releTimes[n - 1] = i;
                             reles.Set(n - 1, !(i == 0));
                             relesmask.Set(n - 1, true);
-                            relesmask2.Set(n - 1, !(i == 0));
                             // Puts the select bit at 2N-1. For example, N=2 sets bit 1 for the
-                            // state and bit 3 for the select. For N of 5 or more the index passes
-                            // 7 and the eight-bit array throws, after the earlier writes have
-                            // already happened.
-                            relesmask2.Set(n - 1 + n, true);
+                            // state and bit 3 for the select. The -srs byte holds relays 1 to 4.
+                            if (n <= 4)
+                            {
+                                relesmask2.Set(n - 1, !(i == 0));
+                                relesmask2.Set(n - 1 + n, true);
+                            }
                         }
                         catch
                         {
