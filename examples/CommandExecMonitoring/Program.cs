@@ -1,6 +1,7 @@
 // An example of the command-execution monitor panel: the panel on a form, filled from a relay
 // board's answer to GetReleState. Usage: CommandExecMonitoring.exe [port, default 5]
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using Sydevia.Devices.Common;
 using Sydevia.Devices.ReleModuleLib;
@@ -18,6 +19,7 @@ namespace CommandExecMonitoring
             panel.Dock = DockStyle.Fill;
             panel.Driver = driver;
             Form form = new Form();
+            form.Font = new Font(form.Font.FontFamily, 8f);
             form.Text = "COM" + port;
             form.ClientSize = panel.Size;
             form.Controls.Add(panel);
