@@ -1,6 +1,12 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using ReleModuleAccessLib.WCFCOMAccess;
 using ReleModuleDevice;
+using Sydevia.Devices.ReleModuleAccessLib;
 using Xunit;
 
 namespace ReleModule.Tests
@@ -63,6 +69,18 @@ namespace ReleModule.Tests
                 Assert.Equal(13, code);
                 Assert.Contains("DoDeviceOperation ChangeDeviceAddress\n", log);
             }
+        }
+
+        /// <summary>A reply value of a type that no device operation returns is not deserialized.</summary>
+        [Fact]
+        public void ReplyOfAnotherTypeIsRefused()
+        {
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new System.Collections.Generic.List<int>());
+            Type wrapperType = typeof(ReleModuleAccess).Assembly.GetType("Sydevia.Devices.ReleModuleAccessLib.OperationResultWrapper");
+            object wrapper = Activator.CreateInstance(wrapperType, new OperationResult { _ret = stream.ToArray() });
+            Exception e = Assert.Throws<TargetInvocationException>(() => wrapperType.GetProperty("Ret_Value").GetValue(wrapper, null));
+            Assert.IsType<SerializationException>(e.InnerException);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using Sydevia.Devices.Common;
@@ -22,10 +23,12 @@ namespace Sydevia.Devices.ReleModuleAccessLib
             }
             catch (TimeoutException)
             {
+                client.Abort();
                 throw;
             }
             catch(System.ServiceModel.CommunicationException)
             {
+                client.Abort();
                 throw;
             }
         }
@@ -93,6 +96,7 @@ namespace Sydevia.Devices.ReleModuleAccessLib
                 if (_result._ret != null)
                 {
                     BinaryFormatter f = new BinaryFormatter();
+                    f.Binder = new OperationResultBinder();
                     MemoryStream stream = new MemoryStream(_result._ret);
                     return f.Deserialize(stream);
                 }
@@ -108,6 +112,7 @@ namespace Sydevia.Devices.ReleModuleAccessLib
                 if (_result._exception != null)
                 {
                     BinaryFormatter f = new BinaryFormatter();
+                    f.Binder = new OperationResultBinder();
                     MemoryStream stream = new MemoryStream(_result._exception);
                     return (System.Exception)f.Deserialize(stream);
                 }
@@ -116,6 +121,25 @@ namespace Sydevia.Devices.ReleModuleAccessLib
             }
         }
 
+    }
+
+    /// <summary>
+    /// Допускает в ответе сервиса только типы, которые возвращают операции устройства, и исключения из mscorlib
+    /// </summary>
+    class OperationResultBinder : SerializationBinder
+    {
+        static readonly Type[] _types = { typeof(bool), typeof(byte), typeof(int), typeof(string), typeof(byte[]), typeof(DeviceInfo) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            foreach (Type type in _types)
+                if (type.FullName == typeName)
+                    return type;
+            Type exception = typeof(Exception).Assembly.GetType(typeName);
+            if (exception != null && typeof(Exception).IsAssignableFrom(exception))
+                return exception;
+            throw new SerializationException("Недопустимый тип в ответе сервиса: " + typeName);
+        }
     }
 
 }
