@@ -14,6 +14,7 @@ namespace ReleModule.Tests
         {
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", new Cli().Registry);
             DrvReleModule drv = new DrvReleModule(new DeviceConnectionParams(5, 0, 77));
+            Assert.Equal(BaseMelvovexDriver.DefaultBaudRate, drv.BaudRate);
             Assert.False(drv.LoadDefaultSettings());
             drv.SaveCurrentSettings();
             Assert.False(drv.LoadDefaultSettings());

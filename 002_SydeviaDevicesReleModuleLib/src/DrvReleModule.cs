@@ -51,8 +51,8 @@ namespace Sydevia.Devices.ReleModuleLib
         }
 
         /// <summary>
-        /// Any failure here, including a value that is already absent, is swallowed so that an
-        /// address change can still proceed.
+        /// Any failure here is swallowed so that an address change can still proceed; a value that
+        /// is already absent leaves LastResult false.
         /// </summary>
         public override void DeleteCurrentSettings()
         {
@@ -63,8 +63,8 @@ namespace Sydevia.Devices.ReleModuleLib
                 {
                     if (registryKey != null)
                     {
-                        registryKey.DeleteValue("COM" + ComPort);
-                        _LastResult = true;
+                        _LastResult = registryKey.GetValue("COM" + ComPort) != null;
+                        registryKey.DeleteValue("COM" + ComPort, false);
                         object defDevice = registryKey.GetValue("DefaultDevice");
                         if (defDevice != null)
                         {
@@ -128,6 +128,7 @@ namespace Sydevia.Devices.ReleModuleLib
                                             catch (InvalidCastException) { }
                                         }
                                     }
+                                    devSection.Close();
                                 }
                             }
                         }
@@ -314,11 +315,14 @@ namespace Sydevia.Devices.ReleModuleLib
             DeviceInfo device = new DeviceInfo();
             try
             {
-                _LastResult = true;
+                _LastResult = false;
                 // Succeeds only when the device reports the name "Power_Interrupter"; LastResult
-                // is set true before the query and stays true whatever the outcome.
+                // is true only then.
                 if(GetDeviceType(ref device) && device.name == "Power_Interrupter")
+                {
+                    _LastResult = true;
                     return true;
+                }
             }
             catch { }
             return false;
