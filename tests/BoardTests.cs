@@ -68,6 +68,7 @@ namespace ReleModule.Tests
                 int code;
                 Assert.Equal(Relays(2), cli.Run("/d5 -srs --rele2=1", out code));
                 Assert.Equal(0, code);
+                Assert.Equal(Relays(1, 3), cli.Run("/d5 -srs --rele1=1 --rele2=0 --rele3=1", out code));
             }
         }
 
@@ -118,6 +119,8 @@ namespace ReleModule.Tests
                 string output = cli.Run("/s5 \"--package=02 07 55 01 79 2A\"", out code);
                 Assert.Equal("02 07 55 03 79 00 00 28", output.Trim());
                 Assert.Equal(0, code);
+                cli.Run("/s9 \"--package=02 07 55 01 79 2A\"", out code);
+                Assert.Equal(9900 & 0xFF, code);
             }
         }
 
@@ -146,7 +149,7 @@ namespace ReleModule.Tests
                 Assert.Equal(9900 & 0xFF, code);
                 Assert.Equal("Неверный формат или значение параметров команды\n", cli.Run("/d5 -cda --newda=0", out code));
                 Assert.Equal(13, code);
-                Assert.StartsWith("Неправильное значение --rele1=x\n", cli.Run("/d5 -srs2 --rele1=x", out code));
+                Assert.Equal("Неправильное значение --rele1=x\n", cli.Run("/d5 -srs2 --rele2=1 --rele1=x", out code));
                 Assert.Equal(9999 & 0xFF, code);
                 Assert.Equal("В команде /d необходимо указать номер порта (/d20)\n", cli.Run("/d", out code));
                 Assert.Equal(9991 & 0xFF, code);

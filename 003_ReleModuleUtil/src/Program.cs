@@ -131,7 +131,7 @@ namespace ReleModuleUtil
                 // A bit is set for every relay named by a --rele argument, whatever its value. It
                 // marks which relays -srs2 and -imp act on.
                 BitArray relesmask = new BitArray(8);
-                // A packed state-and-select byte for -srs: bit n-1 holds the state of relay n and
+                // A packed state-and-select byte for -srs: bit 2n-2 holds the state of relay n and
                 // bit 2n-1 marks it as selected.
                 BitArray relesmask2 = new BitArray(8);//маска для устровств v2
                 short time = 0; 
@@ -198,11 +198,12 @@ namespace ReleModuleUtil
                             releTimes[n - 1] = i;
                             reles.Set(n - 1, !(i == 0));
                             relesmask.Set(n - 1, true);
-                            // Puts the select bit at 2N-1. For example, N=2 sets bit 1 for the
-                            // state and bit 3 for the select. The -srs byte holds relays 1 to 4.
+                            // Puts the state bit at 2N-2 and the select bit at 2N-1. For example,
+                            // N=2 sets bit 2 for the state and bit 3 for the select. The -srs byte
+                            // holds relays 1 to 4.
                             if (n <= 4)
                             {
-                                relesmask2.Set(n - 1, !(i == 0));
+                                relesmask2.Set(2 * (n - 1), !(i == 0));
                                 relesmask2.Set(n - 1 + n, true);
                             }
                         }
@@ -405,14 +406,19 @@ namespace ReleModuleUtil
                             IReleModule dev = ReleModuleAccess.Create(cp);
                             try
                             {
-                                dev.SendData((byte[])parameters["package"]);
+                                // A failed send returns null; the catch below reports it.
+                                if (dev.SendData((byte[])parameters["package"]) == null)
+                                    throw new System.Exception();
                                 // Prints whatever the driver captured as a reply to the raw bytes.
                                 Console.WriteLine(dev.ReceivedBytesStr);
                             }
                             catch
                             {
                                 if (dev.DriverException != null)
+                                {
+                                    Environment.ExitCode = 9900;
                                     Console.WriteLine(dev.DriverException.Message);
+                                }
                                 else
                                 {
                                     Environment.ExitCode = 9898;
@@ -519,6 +525,10 @@ namespace ReleModuleUtil
                         }
                     case Command.GETDEVICE:
                         {
+                            // A rejected argument stops the device command, which would otherwise
+                            // run with only what was parsed.
+                            if (Environment.ExitCode == 9999)
+                                break;
                             // Default address 85 is used when no --da is given.
                             byte da = 85;
                             if (parameters.ContainsKey("da"))

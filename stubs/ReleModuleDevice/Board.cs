@@ -162,10 +162,10 @@ namespace ReleModuleDevice
                         case 123: // set state v2: state, mask
                             _state = (byte)((_state & ~data[1]) | (data[0] & data[1]));
                             break;
-                        case 119: // set state v1: relay n selected by bit 2n-1, its state in bit n-1
+                        case 119: // set state v1: relay n selected by bit 2n-1, its state in bit 2n-2
                             for (int n = 1; n <= 4; n++)
                                 if ((data[0] & (1 << (2 * n - 1))) != 0)
-                                    _state = (byte)(((data[0] & (1 << (n - 1))) != 0) ? _state | (1 << (n - 1)) : _state & ~(1 << (n - 1)));
+                                    _state = (byte)(((data[0] & (1 << (2 * n - 2))) != 0) ? _state | (1 << (n - 1)) : _state & ~(1 << (n - 1)));
                             break;
                         case 120: // pulse: mask, time in ms
                             Pulse(data[0], BitConverter.ToInt16(data, 1));
