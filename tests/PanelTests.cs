@@ -39,6 +39,12 @@ namespace ReleModule.Tests
                     panel.Driver = absent;
                     absent.GetReleState();
                     Assert.Equal("Ошибка чтения данных (200)", panel.Controls["tbDriverExceptionMessage"].Text);
+
+                    // Once the form has disposed the panel, the driver's commands no longer reach it.
+                    form.Dispose();
+                    absent.DeviceAddress = 85;
+                    absent.GetReleState();
+                    Assert.True(absent.LastResult);
                 }
             }
             finally

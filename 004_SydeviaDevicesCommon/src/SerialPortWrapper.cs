@@ -43,8 +43,9 @@ namespace Sydevia.Devices.Common
             base.Write(buffer, offset, count);
             // Listeners are notified only after base.Write returns, so a failing write raises no
             // event.
-            if (_onWrite != null)
-                _onWrite(buffer, offset, count);
+            WriteDelegate onWrite = _onWrite;
+            if (onWrite != null)
+                onWrite(buffer, offset, count);
         }
         #endregion
         #region Read
@@ -54,8 +55,9 @@ namespace Sydevia.Devices.Common
             // readCount may be less than count; listeners receive both so that they can log only
             // the bytes actually read.
             int readCount = base.Read(buffer, offset, count);
-            if (_onRead != null)
-                _onRead(buffer, offset, count, readCount);
+            ReadDelegate onRead = _onRead;
+            if (onRead != null)
+                onRead(buffer, offset, count, readCount);
             return readCount;
         }
 
@@ -64,8 +66,9 @@ namespace Sydevia.Devices.Common
             int total;
             if (PortReading(out buffer, out total))
             {
-                if (_onRead != null)
-                    _onRead(buffer, 0, total, total);
+                ReadDelegate onRead = _onRead;
+                if (onRead != null)
+                    onRead(buffer, 0, total, total);
                 return total;
             }
             else

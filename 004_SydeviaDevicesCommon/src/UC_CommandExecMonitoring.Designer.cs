@@ -11,6 +11,8 @@ namespace Sydevia.Devices.Common
         /// <param name="disposing">истинно, если управляемый ресурс должен быть удален; иначе ложно.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                Driver = null;
             if (disposing && (components != null))
             {
                 components.Dispose();
