@@ -210,8 +210,9 @@ namespace Sydevia.Devices.Common
         {
             // A return value of -1 at end of stream is passed to listeners as byte 0xFF.
             int readCount = base.ReadByte();
-            if (_onRead != null)
-                _onRead(new byte[] { (byte)readCount }, 0, 1, 1);
+            ReadDelegate onRead = _onRead;
+            if (onRead != null)
+                onRead(new byte[] { (byte)readCount }, 0, 1, 1);
             return readCount;
         }
 
