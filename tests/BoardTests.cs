@@ -149,6 +149,8 @@ namespace ReleModule.Tests
                 Assert.Equal(9900 & 0xFF, code);
                 Assert.Equal("Неверный формат или значение параметров команды\n", cli.Run("/d5 -cda --newda=0", out code));
                 Assert.Equal(13, code);
+                Assert.Equal("Не задано значение параметра --newda\n", cli.Run("/d5 -cda", out code));
+                Assert.Equal(9999 & 0xFF, code);
                 Assert.Equal("Неправильное значение --rele1=x\n", cli.Run("/d5 -srs2 --rele2=1 --rele1=x", out code));
                 Assert.Equal(9999 & 0xFF, code);
                 Assert.Equal("В команде /d необходимо указать номер порта (/d20)\n", cli.Run("/d", out code));

@@ -572,7 +572,10 @@ namespace ReleModuleUtil
                                             ShowError(dev);
                                     }
                                     else
+                                    {
+                                        Environment.ExitCode = 9999;
                                         Console.WriteLine("Не задано значение параметра --newda");
+                                    }
                                     break;
                                 case SubCommand.DELETE:
                                     // Removes the saved registration for this port and address.
