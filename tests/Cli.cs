@@ -48,7 +48,7 @@ namespace ReleModule.Tests
         /// <summary>Output lines and the exit status (its low byte).</summary>
         public string Run(string args, out int exitCode)
         {
-            using (Process p = Start(Path.Combine(Output("003_ReleModuleUtil"), "ReleModuleUtil.exe"), args))
+            using (Process p = Start(Path.Combine(Output("ReleModuleUtil"), "ReleModuleUtil.exe"), args))
             {
                 string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
