@@ -320,7 +320,7 @@ namespace Sydevia.Devices.Common
                 _OpenPort();
 
                 /////////////////// SEND \\\\\\\\\\\\\\\\\\\\
-                byte[] _buffer = new byte[]{(byte)0x02, 0x00, 0x00, 0x01, 	    
+                byte[] _buffer = new byte[]{0x02, 0x00, 0x00, 0x01, 	    
                                                    CMD_GET_DEVICE_TYPE, 0x00};
 
                 // Paßwort
@@ -329,7 +329,7 @@ namespace Sydevia.Devices.Common
                 _buffer[2] = (byte)DeviceAddress;
 
                 // CRC
-                _buffer[5] = (byte)(_attemptNumber ^ (int)DeviceAddress ^ 0x01 ^ CMD_GET_DEVICE_TYPE);
+                _buffer[5] = (byte)(_attemptNumber ^ DeviceAddress ^ 0x01 ^ CMD_GET_DEVICE_TYPE);
 
                 _Port.Write(_buffer, 0, 6);
 
@@ -622,7 +622,7 @@ namespace Sydevia.Devices.Common
         #region Test Connection
         public static DeviceInfo TestConnection(int deviceAddress, int comPort)
         {
-            return BaseMelvovexDriver.TestConnection(deviceAddress, ("COM" + comPort).ToString());
+            return BaseMelvovexDriver.TestConnection(deviceAddress, "COM" + comPort);
         }
 
         public static DeviceInfo TestConnection(int deviceAddress, string portName)
@@ -632,7 +632,7 @@ namespace Sydevia.Devices.Common
 
         public static DeviceInfo TestConnection(int deviceAddress, int comPort, int Baudrate)
         {
-            return BaseMelvovexDriver.TestConnection(deviceAddress, ("COM" + comPort).ToString(), Baudrate);
+            return BaseMelvovexDriver.TestConnection(deviceAddress, "COM" + comPort, Baudrate);
         }
 
         /// <summary>
@@ -649,14 +649,14 @@ namespace Sydevia.Devices.Common
                 int _ReadCount;
 
                 _Port = new SerialPort(portName, BaudRate, Parity.None, 8, StopBits.One);
-                _Port.WriteTimeout = 500;
-                _Port.ReadTimeout = 500;
+                _Port.WriteTimeout = DefaultWriteTimeout;
+                _Port.ReadTimeout = DefaultReadTimeout;
                 _Port.Open();
                 /////////////////// SEND \\\\\\\\\\\\\\\\\\\\
-                _Port.Write(new byte[]{(byte)0x02, 0x01, (byte)deviceAddress, 0x01, 0x01, 
-                                         (byte)((byte)0x01 ^ (byte)deviceAddress ^ 0x01 ^ 0x01)}, 0, 6);
+                _Port.Write(new byte[]{0x02, 0x01, (byte)deviceAddress, 0x01, CMD_GET_DEVICE_TYPE, 
+                                         (byte)(0x01 ^ deviceAddress ^ 0x01 ^ CMD_GET_DEVICE_TYPE)}, 0, 6);
 
-                Thread.Sleep(Sydevia.Devices.Common.BaseMelvovexDriver.DefaultWaitingTimeout);
+                Thread.Sleep(DefaultWaitingTimeout);
                 ///////////////// RECEIVE \\\\\\\\\\\\\\\\\\
                 //Read Dev Reply
                 _Buffer = new byte[4];
