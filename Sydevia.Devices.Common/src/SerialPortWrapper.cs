@@ -209,11 +209,11 @@ namespace Sydevia.Devices.Common
         public new int ReadByte()
         {
             // A return value of -1 at end of stream is passed to listeners as byte 0xFF.
-            int readCount = base.ReadByte();
+            int value = base.ReadByte();
             ReadDelegate onRead = _onRead;
             if (onRead != null)
-                onRead(new byte[] { (byte)readCount }, 0, 1, 1);
-            return readCount;
+                onRead(new byte[] { (byte)value }, 0, 1, 1);
+            return value;
         }
 
     }

@@ -20,7 +20,6 @@ namespace Sydevia.Devices.Common
 
         private MethodInvoker _OnPortClosedHandler;
 
-        public delegate void MethodInvoker();
         private void _OnPortClosed()
         {
             // Runs on the UI thread via Invoke; it reads Driver, so it must not run after Driver

@@ -77,10 +77,9 @@ namespace Sydevia.Devices.Common
                 return DateTime.MinValue;
             // Byte 3 (day of week) is skipped in both orders. Years are offset from 2000, so only
             // 2000 to 2099 can be represented; invalid fields make the DateTime constructor throw.
-            DateTime tmp = rotate ?
+            return rotate ?
                 new DateTime(result[0] + 2000, result[1], result[2], result[4], result[5], result[6])
                 : new DateTime(result[6] + 2000, result[5], result[4], result[2], result[1], result[0]);
-            return tmp;
         }
         /// <summary>
         /// Преобразует дату в массие чисел формата bcd в обратном порядке
@@ -124,7 +123,7 @@ namespace Sydevia.Devices.Common
         public static int[] GetPortIndex()
         {
             string[] names = SerialPort.GetPortNames();
-            int[] portNames = new int[names.Length];
+            int[] portNumbers = new int[names.Length];
             int ct = 0;
             // The first run of digits in each name is taken as the port number, e.g. "COM12" gives
             // 12. Names with no digits fail in Parse and are skipped by the empty catch.
@@ -136,7 +135,7 @@ namespace Sydevia.Devices.Common
                 {
                     Match m = r.Match(name);
                     int val = Int32.Parse(m.Value);
-                    portNames[ct] = val;
+                    portNumbers[ct] = val;
                     ct++;
                 }
                 catch
@@ -147,7 +146,7 @@ namespace Sydevia.Devices.Common
             // The result is trimmed to the names actually parsed, so it can be shorter than the
             // system list, and it is empty when no ports exist.
             int[] rez = new int[ct];
-            Array.Copy(portNames, rez, ct);
+            Array.Copy(portNumbers, rez, ct);
             return rez;
         }
 
