@@ -292,7 +292,7 @@ namespace Sydevia.Devices.ReleModuleLib
 
         #endregion
 
-        #region ICloudDevice Members
+        #region IDevice Members
 
         public int BaudRate
         {

@@ -19,7 +19,7 @@ namespace Sydevia.Devices.ReleModuleAccessLib
             WCFHandler service = GetService();
             if (service != null)
             {
-                return service.GetRegisterdReleModules();
+                return service.GetRegisteredReleModules();
             }
             else
             {

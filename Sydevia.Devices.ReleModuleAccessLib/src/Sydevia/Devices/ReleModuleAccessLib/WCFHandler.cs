@@ -39,7 +39,7 @@ namespace Sydevia.Devices.ReleModuleAccessLib
             return new ReleModuleWrapper(guid, client);
         }
 
-        public ReleModuleLib.IReleModule[] GetRegisterdReleModules()
+        public ReleModuleLib.IReleModule[] GetRegisteredReleModules()
         {
             Guid[] guids = client.GetRegisteredDevices(DType.RELEMODULE);
             System.Collections.Generic.List<ReleModuleLib.IReleModule> listrelemodules;
