@@ -82,7 +82,7 @@ namespace ReleModuleUtil
             }
             if (ir.DeviceErrorCode != 0)
             {
-                Environment.ExitCode = (int)ir.DeviceErrorCode;
+                Environment.ExitCode = ir.DeviceErrorCode;
                 Console.WriteLine(ir.DeviceErrorCodeDescription);
             }
         }
@@ -271,7 +271,7 @@ namespace ReleModuleUtil
                     // the duplicate key and is reported as invalid.
                     if (s.ToLower().StartsWith("--newda="))
                     {
-                        string val = s.ToLower().ToLower().Replace("--newda=", "");
+                        string val = s.ToLower().Replace("--newda=", "");
                         try
                         {
                             parameters.Add("newda", byte.Parse(val));
@@ -286,7 +286,7 @@ namespace ReleModuleUtil
                     // this one address, and with /d it replaces the default address.
                     if (s.ToLower().StartsWith("--da="))
                     {
-                        string val = s.ToLower().ToLower().Replace("--da=", "");
+                        string val = s.ToLower().Replace("--da=", "");
                         try
                         {
                             parameters.Add("da", byte.Parse(val));
@@ -300,7 +300,7 @@ namespace ReleModuleUtil
                     // Port bounds are bytes, so ports above 255 cannot be given as limits.
                     if (s.ToLower().StartsWith("--startport="))
                     {
-                        string val = s.ToLower().ToLower().Replace("--startport=", "");
+                        string val = s.ToLower().Replace("--startport=", "");
                         try
                         {
                             parameters.Add("startport", Byte.Parse(val));
@@ -313,7 +313,7 @@ namespace ReleModuleUtil
                     }
                     if (s.ToLower().StartsWith("--endport="))
                     {
-                        string val = s.ToLower().ToLower().Replace("--endport=", "");
+                        string val = s.ToLower().Replace("--endport=", "");
                         try
                         {
                             parameters.Add("endport", Byte.Parse(val));
@@ -328,7 +328,7 @@ namespace ReleModuleUtil
                     // given.
                     if (s.ToLower().StartsWith("--startaddress="))
                     {
-                        string val = s.ToLower().ToLower().Replace("--startaddress=", "");
+                        string val = s.ToLower().Replace("--startaddress=", "");
                         try
                         {
                             parameters.Add("startaddress", Byte.Parse(val));
@@ -341,7 +341,7 @@ namespace ReleModuleUtil
                     }
                     if (s.ToLower().StartsWith("--endaddress="))
                     {
-                        string val = s.ToLower().ToLower().Replace("--endaddress=", "");
+                        string val = s.ToLower().Replace("--endaddress=", "");
                         try
                         {
                             parameters.Add("endaddress", Byte.Parse(val));
@@ -358,7 +358,7 @@ namespace ReleModuleUtil
                     // the whole package.
                     if (s.ToLower().StartsWith("--package="))//байты
                     {
-                        string val = s.ToLower().ToLower().Replace("--package=", "");
+                        string val = s.ToLower().Replace("--package=", "");
                         string[] bytes_str = val.Split(new char[] { ' ' });
                         try
                         {
@@ -401,7 +401,7 @@ namespace ReleModuleUtil
                             // not used because the package carries its own bytes.
                             DeviceConnectionParams cp = new DeviceConnectionParams(
                                 (int)parameters["port"],
-                                9600, //скорость обмена с устройствами
+                                DrvReleModule.DefaultBaudRate, //скорость обмена с устройствами
                                 0); // адрес
                             IReleModule dev = ReleModuleAccess.Create(cp);
                             try
@@ -495,7 +495,7 @@ namespace ReleModuleUtil
                                     {
                                         DeviceConnectionParams cp = new DeviceConnectionParams(
                                             portNumber,
-                                            9600, //скорость обмена с устройствами
+                                            DrvReleModule.DefaultBaudRate, //скорость обмена с устройствами
                                             adr); // адрес
                                         // One probe per port and address, so a full default scan
                                         // of one port makes 254 attempts.
@@ -530,7 +530,7 @@ namespace ReleModuleUtil
                             if (Environment.ExitCode == 9999)
                                 break;
                             // Default address 85 is used when no --da is given.
-                            byte da = 85;
+                            byte da = ReleModuleAccess.DEFAULT_ADDRESS;
                             if (parameters.ContainsKey("da"))
                                 da = (byte)parameters["da"];
 
@@ -538,7 +538,7 @@ namespace ReleModuleUtil
                             // by /d, which adds it or aborts.
                             DeviceConnectionParams cp = new DeviceConnectionParams(
                                     (int)parameters["port"],
-                                    9600, //скорость обмена с устройствами
+                                    DrvReleModule.DefaultBaudRate, //скорость обмена с устройствами
                                     da); // адрес
                             IReleModule dev = ReleModuleAccess.Create(cp);
 
@@ -597,10 +597,9 @@ namespace ReleModuleUtil
                                         string m = string.Empty;
                                         // The returned byte holds relay states with relay 1 in bit
                                         // 0.
-                                        byte i = dev.GetReleState();
+                                        byte status = dev.GetReleState();
                                         if (dev.LastResult == true)
                                         {
-                                            byte status = i;
                                             BitArray ba = new BitArray(new byte[] { status });
                                             // Only bits 0..6 are reported, which covers relays 1
                                             // to 7; bit 7 is ignored.
@@ -631,10 +630,9 @@ namespace ReleModuleUtil
                                         // Sends one pulse of the common --time length to every
                                         // relay named by any --rele, whether its value is 0 or
                                         // not.
-                                        byte i = dev.ImpulseRele(BitArrayToByte(relesmask), time);
+                                        byte status = dev.ImpulseRele(BitArrayToByte(relesmask), time);
                                         if (dev.LastResult == true)
                                         {
-                                            byte status = i;
                                             BitArray ba = new BitArray(new byte[] { status });
                                             for (int n = 0; n < 7; n++)
                                             {
@@ -660,10 +658,9 @@ namespace ReleModuleUtil
                                         string m = string.Empty;
                                         // Sends the per-relay times. Relays that were not given,
                                         // or were given 0, keep a time of 0.
-                                        byte i = dev.ImpulseRele2(releTimes);
+                                        byte status = dev.ImpulseRele2(releTimes);
                                         if (dev.LastResult == true)
                                         {
-                                            byte status = i;
                                             BitArray ba = new BitArray(new byte[] { status });
                                             for (int n = 0; n < 7; n++)
                                             {
@@ -689,10 +686,9 @@ namespace ReleModuleUtil
                                         string m = string.Empty;
                                         // The state byte and the select byte are sent separately,
                                         // so relays that were not named keep their current state.
-                                        byte i = dev.SetReleState2(BitArrayToByte(reles), BitArrayToByte(relesmask));
+                                        byte status = dev.SetReleState2(BitArrayToByte(reles), BitArrayToByte(relesmask));
                                         if (dev.LastResult == true)
                                         {
-                                            byte status = i;
                                             BitArray ba = new BitArray(new byte[] { status });
                                             for (int n = 0; n < 7; n++)
                                             {
@@ -719,10 +715,9 @@ namespace ReleModuleUtil
                                         // The older protocol takes one combined byte with state
                                         // and select bits interleaved, as built when --rele was
                                         // parsed.
-                                        byte i = dev.SetReleState(BitArrayToByte(relesmask2));
+                                        byte status = dev.SetReleState(BitArrayToByte(relesmask2));
                                         if (dev.LastResult == true)
                                         {
-                                            byte status = i;
                                             BitArray ba = new BitArray(new byte[] { status });
                                             for (int n = 0; n < 7; n++)
                                             {
